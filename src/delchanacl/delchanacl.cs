@@ -57,10 +57,10 @@ public class delchanacl
 
 
             Console.WriteLine("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~");
-            Console.WriteLine("Removing ACL entry for channel " + ((nLeafNode)p_leaf).getAttributes().getName() + " on realm " + ((nNode)p_node).Name);
+            Console.WriteLine("Removing ACL entry for channel " + p_leaf.getAttributes().getName() + " on realm " + p_node.Name);
             Console.WriteLine("~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~");
             Console.WriteLine("Removing entry for " + name + "@" + host);
-            ((nLeafNode)p_leaf).removeACLEntry(new nACLEntry(name + "@" + host));
+            p_leaf.removeACLEntry(new nACLEntry(name + "@" + host));
 
             dump();
         }
@@ -80,7 +80,7 @@ public class delchanacl
             if (o is nLeafNode)
             {
                 nLeafNode leaf = (nLeafNode)o;
-                string absolutePath = ((nNode)leaf).getAbsolutePath();
+                string absolutePath = leaf.getAbsolutePath();
                 Console.WriteLine("Found channel " + absolutePath);
 
                 if (leaf.isChannel() && absolutePath.Equals(channelName))
