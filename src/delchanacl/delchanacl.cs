@@ -71,12 +71,12 @@ public class delchanacl
     }
 
 
-    private void searchNodes(nRealmNode p_node, IEnumerator enum1)
+    private void searchNodes(nRealmNode p_node, IEnumerator p_nodes)
     {
 
-        while (enum1.MoveNext())
+        while (p_nodes.MoveNext())
         {
-            object o = enum1.Current;
+            object o = p_nodes.Current;
             if (o is nLeafNode)
             {
                 nLeafNode leaf = (nLeafNode)o;
